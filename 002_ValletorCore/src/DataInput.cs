@@ -1,0 +1,38 @@
+namespace Valletor.Core{
+	public class DataInput: IDataInput{
+
+		private JMath _math = null;
+		private string _inputFileName = "";
+		private double[] _data = null;
+		private int _dataLenght = 0;
+		
+	   
+		public string InputFileName{get{return _inputFileName;}
+			set{_inputFileName=value;}}
+		
+	    public double[] Data
+    	{
+        	get { return _data; }
+	        set 
+    	    { 
+        	    _data = value;
+            	// Setting Data also resets DataLenght; setting it to null throws.
+            	_dataLenght = value.Length;
+        	}
+    	}
+	    public int DataLenght{get{return _dataLenght;}set{_dataLenght = value;}}
+    	
+		
+
+		int h;
+		/// <summary>
+		/// Number of resampled columns.
+		/// </summary>
+		public int UpperLimit{get{ return h; } set{h = value; } }
+
+	    public DataInput()
+        {
+            _math = new JMath();
+        }
+	}
+}
