@@ -243,6 +243,13 @@ namespace Valletor.Core{
 		    return matDati;
 		}
 
+		public void Randomize(double[] data, long upperLimit)
+		{
+		    Random super_random=new Random();
+		    for(int j=0;j<data.Length;j++)
+		        data[j]=Math.Floor(super_random.NextDouble()*upperLimit);
+		}
+
         public static double[][] InitializeMatrix(int rows, int columns)
 		{
 		    double[][] result = new double[rows][];

@@ -21,9 +21,9 @@ namespace Valletor.Core
             {
                 // An exact type match is required, so a subclass of Statistics or any other
                 // IStatistics gives an empty report with no error text.
-                if (statistics.GetType().Equals(typeof(Valletor.Core.Statistics)))
+                if (statistics.GetType().Equals(typeof(global::Valletor.Core.Statistics)))
                 {
-                    Valletor.Core.Statistics s = (statistics as Valletor.Core.Statistics);
+                    global::Valletor.Core.Statistics s = (statistics as global::Valletor.Core.Statistics);
 
                     report.AppendLine("************************************************************************************************************************************************************");
                     // Date and time are read in two separate calls and can straddle midnight,
