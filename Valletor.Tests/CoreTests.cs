@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using Valletor.Core;
+using Valletor.Core.ValletorExceptions;
 using Xunit;
 
 namespace Valletor.Tests
@@ -31,12 +33,82 @@ namespace Valletor.Tests
         }
 
         [Fact]
-        public void TrimmingRejectsAPercentageAboveTen()
+        public void CalculateStatisticsGivesSampleAndJackknifeFigures()
+        {
+            DataInput input = new DataInput { Data = new double[] { 0, 2, 4, 4, 4, 5, 5, 7, 9 } };
+            Statistics statistics = new Statistics();
+            bool raised = false;
+            statistics.OnStatisticCalculated += () => raised = statistics.ValletorStErr > 0;
+            statistics.CalculateStatistics(input);
+
+            Assert.True(raised);
+            Assert.Equal(8, statistics.SampleNumber);
+            Assert.Equal(5, statistics.Mean, 5);
+            Assert.Equal(2.13809, statistics.StandardDeviation, 5);
+            Assert.Equal(statistics.StandardDeviation / System.Math.Sqrt(8), statistics.ValletorStErr, 10);
+            Assert.Equal(0.75593, statistics.ValletorStErr, 5);
+            Assert.Equal(2.25204, statistics.ValletorStDev, 5);
+        }
+
+        [Fact]
+        public void CalculateChartsRowRAsSizeRPlusTwo()
+        {
+            DataInput input = Fixture.Input(12, 20);
+            Valletor.Core.Valletor valletor = Fixture.NewValletor();
+            DataOutput output = valletor.Calculate(input);
+
+            double[] values = input.Data.Skip(1).ToArray();
+            for (int column = 0; column < input.UpperLimit; column++)
+            {
+                double mean = output.DataGraphMedie[0][column];
+                Assert.Contains(values, a => values.Any(b => a != b && System.Math.Abs((a + b) / 2 - mean) < 1e-9));
+            }
+            double allValuesMean = values.Average();
+            Assert.DoesNotContain(output.DataGraphMedie, row => row.Take(input.UpperLimit).All(m => System.Math.Abs(m - allValuesMean) < 1e-9));
+            Assert.True(valletor.ValletorStatistics.MaxToGraphAverage > valletor.ValletorStatistics.MintToGrahAverage);
+
+            Assert.Throws<ArgumentException>(() => valletor.Calculate(new DataInput { UpperLimit = 20 }));
+        }
+
+        [Fact]
+        public void TrimmingReplacesExtremesAndRejectsAPercentageAboveTen()
         {
             DataInput input = Fixture.Input(30, 50);
             Valletor.Core.Valletor valletor = Fixture.NewValletor();
             DataOutput output = valletor.Calculate(input);
+            DataOutput trimmed = valletor.Trimming(input, output, 5);
+            Assert.True(trimmed.DataGraphMedie[0].Max() < output.DataGraphMedie[0].Max());
             Assert.Throws<ArgumentOutOfRangeException>(() => valletor.Trimming(input, output, 11));
+        }
+
+        [Fact]
+        public void AutomaticSampleSizeAgreesWithItsDetails()
+        {
+            DataInput input = Fixture.Input(30, 50);
+            Valletor.Core.Valletor valletor = Fixture.NewValletor();
+            AutoSampleSizeOutput automatic = Fixture.Automatic(valletor, input);
+
+            Assert.True(automatic.AutomaticSampleSizeSucceded, automatic.ErrorDescription);
+            Assert.Equal(valletor.ValletorStatistics.AutomaticDetails.SampleSize, automatic.AutoSampleSize);
+            Assert.True(automatic.LowMean < automatic.HighMean);
+            double[] sizeRow = automatic.StandardDeviationCharData[automatic.AutoSampleSize - 2];
+            Assert.Equal(sizeRow.Skip(1).Take(input.UpperLimit).Max(), valletor.ValletorStatistics.AutomaticDetails.StandardDeviationMax);
+        }
+
+        [Fact]
+        public void AutomaticSampleSizeFailsWhenTheFitOnlyWorsens()
+        {
+            DataInput input = Fixture.Input(12, 20);
+            // Means that rise for two rows and then settle: each longer left line fits worse.
+            double[][] settling = JMath.InitializeMatrix(input.DataLenght, input.UpperLimit + 1);
+            for (int r = 0; r < settling.Length; r++)
+                for (int j = 0; j < settling[r].Length; j++)
+                    settling[r][j] = System.Math.Min(r, 3) + 1;
+            DataOutput output = new DataOutput { DataGraphMedie = settling, DataGraphDeviazioneStandard = settling };
+
+            AutoSampleSizeOutput automatic = Fixture.NewValletor().CalculateAutoSampleSize(input, output);
+            Assert.False(automatic.AutomaticSampleSizeSucceded);
+            Assert.Equal("The automatic procedure cannot succed", automatic.ErrorDescription);
         }
 
         [Fact]
@@ -55,6 +127,60 @@ namespace Valletor.Tests
             ManualSampleSizeOutput outside = valletor.CalculateManualSampleSize(input, output.DataGraphMedie, output.DataGraphDeviazioneStandard, 40, 40);
             Assert.False(outside.ManualSampleSizeSucceded);
             Assert.NotEqual("", outside.ErrorDescription);
+        }
+
+        [Fact]
+        public void StudentSampleSizeIsTheSmallestWithinTheAcceptedError()
+        {
+            DataInput input = Fixture.Input(30, 50);
+            Valletor.Core.Valletor valletor = Fixture.NewValletor();
+            AutoSampleSizeOutput automatic = Fixture.Automatic(valletor, input);
+
+            StudentSampleSizeOutput student = valletor.CalculateStudent(input, automatic, 10, 5, 0.05);
+            Assert.Equal(18, valletor.ValletorStatistics.StudentDetails.SampleSize);
+            double[] sizeRow = automatic.StandardDeviationCharData[18 - 2];
+            Assert.Equal(sizeRow.Skip(1).Take(input.UpperLimit).Max(), valletor.ValletorStatistics.StudentDetails.StandardDeviationMax);
+            Assert.NotNull(student.MeansCharData);
+            Assert.Equal(2.11, Student.GetStudent().GetTStudentValue(18, 0.05));
+        }
+
+        [Fact]
+        public void StudentSampleSizeRejectsWhatItCannotAnswer()
+        {
+            DataInput input = Fixture.Input(30, 50);
+            Valletor.Core.Valletor valletor = Fixture.NewValletor();
+            Assert.Throws<StudentException>(() => valletor.CalculateStudent(input, null, -1, 5, 0.05));
+            Assert.Throws<StudentException>(() => valletor.CalculateStudent(input, null, 10, 0, 0.05));
+            StudentException beyond = Assert.Throws<StudentException>(() => valletor.CalculateStudent(input, null, 10, 3.7, 0.05));
+            Assert.EndsWith("(29)", beyond.Message);
+            Assert.Throws<StudentException>(() => valletor.CalculateStudent(input, null, 10, 0.1, 0.05));
+        }
+
+        [Fact]
+        public void ReportHoldsEverySectionOfAFullRun()
+        {
+            DataInput input = Fixture.Input(30, 50);
+            input.InputFileName = "measures.txt";
+            Valletor.Core.Valletor valletor = Fixture.NewValletor();
+            Statistics statistics = valletor.ValletorStatistics;
+            statistics.CalculateStatistics(input);
+            statistics.TrimmingPercentage = 5;
+            AutoSampleSizeOutput automatic = Fixture.Automatic(valletor, input);
+            valletor.CalculateManualSampleSize(input, automatic.MeansCharData, automatic.StandardDeviationCharData, 4, 4);
+            valletor.CalculateStudent(input, automatic, 10, 5, 0.05);
+
+            string report = new ReportGenerator().GetReport(input, statistics);
+            foreach (string heading in new[] { "Name of the opened file: measures.txt", "SAMPLING UNITS:", "SAMPLE STATISTICS", "JACKKNIFE STATISTICS",
+                "CONFIGURATION", "RESULTS:", "Means chart", "Student-t sample size determination", "Manual sample size determination" })
+                Assert.Contains(heading, report);
+            Assert.Contains(string.Format("mean: {0:N5}", statistics.Mean), report);
+            Assert.Contains(string.Format("Automatic sample size: {0} ", automatic.AutoSampleSize), report);
+            Assert.Contains(string.Format("Up-left line: y = {0:N5} + {1:N5} * x", statistics.IntAS, statistics.SloAS), report);
+            Assert.Contains("Student-t sample size: 18", report);
+            Assert.Contains("Manual sample size: 5 ", report);
+            Assert.EndsWith("*", report);
+
+            Assert.Equal("", new ReportGenerator().GetReport(input, new IStatistics()));
         }
 
         [Fact]

@@ -16,8 +16,8 @@ namespace Valletor.Core{
 	        set 
     	    { 
         	    _data = value;
-            	// Setting Data also resets DataLenght; setting it to null throws.
-            	_dataLenght = value.Length;
+            	// Setting Data also resets DataLenght to the values from index 1; setting it to null throws.
+            	_dataLenght = value.Length - 1;
         	}
     	}
 	    public int DataLenght{get{return _dataLenght;}set{_dataLenght = value;}}

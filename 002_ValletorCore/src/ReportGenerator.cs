@@ -80,9 +80,7 @@ namespace Valletor.Core
 
                     report.AppendLine("");
                     report.AppendLine("Means chart");
-                    // No plus sign sits between the terms, so the sign of SloAS is the only
-                    // separator; a slope of 2 prints as "y = 1.00000 2.00000 * x".
-                    report.AppendFormat("Up-left line: y = {0:N5} {1:N5} * x \r\n", s.IntAS, s.SloAS);
+                    report.AppendFormat("Up-left line: y = {0:N5} + {1:N5} * x \r\n", s.IntAS, s.SloAS);
                     report.AppendFormat("Down-left line: y = {0:N5} + {1:N5} * x \r\n", s.IntBS, s.SloBS);
                     report.AppendFormat("Up-right line: y = {0:N5} \r\n", s.AD);
                     report.AppendFormat("Down-right line: y = {0:N5} \r\n", s.BD);

@@ -290,10 +290,6 @@ namespace Valletor.Core
             this._sampleNumber = sampleNumber;
         }
 
-        /// <summary>
-        /// This constructor does not create the detail objects, so AutomaticDetails, ManualDetails
-        /// and StudentDetails stay null.
-        /// </summary>
         public Statistics(
           double mean,
           double standardDeviation,
@@ -303,6 +299,7 @@ namespace Valletor.Core
           double ValletorStErrSD)
         {
             this._math = new JMath();
+            this.InitializeStatisticsDetails();
             this._mean = mean;
             this._standardDeviation = standardDeviation;
             this._sampleNumber = sampleNumber;
@@ -332,9 +329,9 @@ namespace Valletor.Core
             double[] data = new double[input.DataLenght];
             for (int i = 0; i < input.DataLenght; ++i)
                 data[i] = input.Data[i + 1];
-            // Population standard deviation (divides by n), assuming SquareSum returns the sum of
-            // squared deviations.
-            double standardDeviation = System.Math.Sqrt(this._math.SquareSum(data, 0) / input.DataLenght);
+            // Sample standard deviation (divides by n - 1), like each leave-one-out S_i below;
+            // SquareSum returns the sum of squared deviations.
+            double standardDeviation = System.Math.Sqrt(this._math.SquareSum(data, 0) / (input.DataLenght - 1));
             double mean = this._math.Average(data);
             for (int i = 0; i < input.DataLenght; ++i)
             {
@@ -355,7 +352,7 @@ namespace Valletor.Core
                 // Jackknife pseudo-value n*S - (n-1)*S_i, where S_i is the sample standard
                 // deviation (divisor n-2) of the leave-one-out set. For n = 5, S = 2 and S_i = 2.1
                 // it gives 10 - 8.4 = 1.6.
-                pseudoStDevs[i] = sampleNumber * standardDeviation - (sampleNumber - 1) * System.Math.Pow(this._math.SquareSum(subsample, 1) / (subsample.Length - 1), 0.5);
+                pseudoStDevs[i] = sampleNumber * standardDeviation - (sampleNumber - 1) * System.Math.Pow(this._math.SquareSum(subsample, 0) / (subsample.Length - 1), 0.5);
                 pseudoMeans[i] = sampleNumber * mean - (sampleNumber - 1) * this._math.Average(subsample);
             }
             this._mean = mean;
@@ -364,8 +361,8 @@ namespace Valletor.Core
             this._valletorStDev = this._math.Average(pseudoStDevs);
             // Standard error as the square root of the sum of squares over n(n-1). For n = 5 the
             // divisor is 20.
-            this._valletorStErr = System.Math.Pow(this._math.SquareSum(pseudoMeans, 1) / (sampleNumber * (sampleNumber - 1)), 0.5);
-            this._valletorStErrSD = System.Math.Pow(this._math.SquareSum(pseudoStDevs, 1) / (sampleNumber * (sampleNumber - 1)), 0.5);
+            this._valletorStErr = System.Math.Pow(this._math.SquareSum(pseudoMeans, 0) / (sampleNumber * (sampleNumber - 1)), 0.5);
+            this._valletorStErrSD = System.Math.Pow(this._math.SquareSum(pseudoStDevs, 0) / (sampleNumber * (sampleNumber - 1)), 0.5);
             // Raised only after every result field has been stored.
             if (this._statisticCalculated == null)
                 return;

@@ -316,10 +316,8 @@ public class Valletor : IValletor{
 			}
 			
 			for (int i = 1; i <= vMedie.Length-1; i++){
-				// This reads row k while vMedie reads row k-1; the reported figures come from row
-				// k.
-				vMedieIntero[i] = copiaDati[k][i];
-				vDevStd[i] = deviazione[k][i];
+				vMedieIntero[i] = copiaDati[k-1][i];
+				vDevStd[i] = deviazione[k-1][i];
 			}
 			
 			double minValue = _math.FindMinValue(vDevStd, true, 0);
@@ -328,7 +326,8 @@ public class Valletor : IValletor{
 			result.LowMean = minValue/meanValue * 100;
 			result.HighMean = maxValue/meanValue * 100;
 
-			result.AutoSampleSize = k;
+			// The marked row k-1 stands for size k+1.
+			result.AutoSampleSize = k+1;
 
 			_statistics.AutomaticDetails.MeanAverage = meanValue;
 			_statistics.AutomaticDetails.MeanMax = _math.FindMaxValue(vMedieIntero);
@@ -336,7 +335,6 @@ public class Valletor : IValletor{
 			_statistics.AutomaticDetails.StandardDeviationAverage = _math.Average(vDevStd);
 			_statistics.AutomaticDetails.StandardDeviationMax = maxValue;
 			_statistics.AutomaticDetails.StandardDeviationMin = minValue;
-			// SampleSize is stored as k+1 while AutoSampleSize is k.
 			_statistics.AutomaticDetails.SampleSize = k+1;
 			
 		    result.MeansCharData = copiaDati;
@@ -538,9 +536,9 @@ public class Valletor : IValletor{
 				
 				for (int i = 2; i < input.DataLenght; i++){
 					for (int j = 1; j <= input.UpperLimit; j++){
-						// Chart row 0 holds the statistics of the first 3 resampled values, so row
-						// r stands for size r+3; mat2 rows 0 and 1 are never copied.
-						dataGraph1[i-2][j-1] = mat2[i+1][j];
+						// Chart row 0 holds the statistics of the first 2 resampled values, so row
+						// r stands for size r+2; mat2 rows 0 and 1 are never copied.
+						dataGraph1[i-2][j-1] = mat2[i][j];
 					}
 				}
 				
@@ -548,7 +546,7 @@ public class Valletor : IValletor{
 				
 				for (int i = 2; i < input.DataLenght; i++){
 					for (int j = 1; j <= input.UpperLimit; j++){
-						dataGraph2[i-2][j-1] = mat3[i+1][j];
+						dataGraph2[i-2][j-1] = mat3[i][j];
 					}
 				}
 				
@@ -609,10 +607,10 @@ public class Valletor : IValletor{
 					break;
 				}
 			}
-			// A size above the mean chart maximum is rejected even though it met the error bound.
-			if (sampleSize > _statistics.MaxToGraphAverage && sampleSize != 9999)
+			// A size above the largest one the charts hold is rejected even though it met the error bound.
+			if (sampleSize > input.DataLenght - 1 && sampleSize != 9999)
 			{
-				throw new ValletorExceptions.StudentException(string.Format("The sample size computed using the Student-t ({0}) is higher than ", sampleSize));
+				throw new ValletorExceptions.StudentException(string.Format("The sample size computed using the Student-t ({0}) is higher than the largest size the charts hold ({1})", sampleSize, input.DataLenght - 1));
 			}
 			if (sampleSize == 9999)
 			{
@@ -659,8 +657,8 @@ public class Valletor : IValletor{
 			
 			for (int i = 1; i <= input.UpperLimit; i++)
 			{
-		        vMedia[i] = copiaDati[sampleSize][i];
-		        devStd[i] = deviazione[sampleSize][i];
+		        vMedia[i] = copiaDati[index-1][i];
+		        devStd[i] = deviazione[index-1][i];
 		    }
 
 			_statistics.StudentDetails.MeanAverage  = _math.Average(vMedia,1);;
