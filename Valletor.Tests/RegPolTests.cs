@@ -15,5 +15,35 @@ namespace Valletor.Tests
             Assert.Equal(2, a[1], 6);
             Assert.Equal(3, a[2], 6);
         }
+
+        [Fact]
+        public void AnovaGivesFWithResidualDegreesOfFreedom()
+        {
+            double[] x = { 0, 1, 2, 3, 4, 5 };
+            double[] y = { 0, 2.1, 3.9, 6.2, 7.8, 10.1 };
+            double[] a = new double[3];
+            RegPol regPol = new RegPol();
+            regPol.LFIT(x, y, new double[x.Length], x.Length, a, 2, 2, 0);
+            string sign = "";
+            double r2 = 0, f = 0, prf = 0, explained = 0, residual = 0;
+            regPol.ANOVARegPol(x, y, 2, a, ref sign, ref r2, ref f, ref prf, ref explained, ref residual, true, 0, 0);
+            Assert.Equal(1110.308, f, 3);
+            Assert.Equal(5.94e-5, prf, 7);
+            Assert.Equal("++", sign);
+        }
+
+        [Theory]
+        [InlineData(4, 1, 4, 0.116, "ns")]
+        [InlineData(10, 1, 5, 0.025, "+")]
+        [InlineData(2, 1, 7, 0.200, "ns")]
+        [InlineData(6, 4, 6, 0.027, "+")]
+        public void PfGivesTheFTailProbabilityAndItsGrade(double f, int v1, int v2, double expected, string grade)
+        {
+            double prf = 0;
+            string sign = "";
+            new RegPol().pf(f, v1, v2, ref prf, ref sign);
+            Assert.Equal(expected, prf, 3);
+            Assert.Equal(grade, sign);
+        }
     }
 }

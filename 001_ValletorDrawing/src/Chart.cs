@@ -215,9 +215,9 @@ namespace Valletor.Drawing
 						}
 						else
 						{
-							// Ranges for reduceFrequency 4: j = 0 gives "2 - 6", and j = 1 gives
-							// "7 - 11".
-							string oane = ($"{2 + reduceFrequency * j + j} - {2 + reduceFrequency * (j + 1) + j}");
+							// Ranges for reduceFrequency 4: j = 0 gives "2 - 5", and j = 1 gives
+							// "6 - 9".
+							string oane = ($"{2 + reduceFrequency * j} - {1 + reduceFrequency * (j + 1)}");
 							g.DrawString(oane, _chartFont, c, rectStanderd, stringFormatX);
 						}
 					}

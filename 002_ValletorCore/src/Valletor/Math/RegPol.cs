@@ -316,7 +316,7 @@ namespace Valletor.Math
             _coefficienteAlienazione = 1 - R2;
             _erroreStandardStima = System.Math.Pow(_coefficienteAlienazione, 0.5);
             errore = _coefficienteAlienazione * DCR;
-            F = (devianzaStimati / (ma - 1)) / (errore / ((ikmax) / ma));
+            F = (devianzaStimati / (ma - 1)) / (errore / (ikmax - ma));
             pf(F, 1, ikmax - ma, ref prf, ref sign);
 
 
@@ -388,7 +388,7 @@ namespace Valletor.Math
                     pxf1 = pxf1 + 2;
                 }
 
-                prf = System.Math.Pow(f1, v2 * .5 * prf1);
+                prf = System.Math.Pow(f1, v2 * .5) * prf1;
                 sign = REnd(ref prf, prf);
             }
         }
@@ -418,7 +418,7 @@ namespace Valletor.Math
                 va = va + 2;
             }
 
-            p = System.Math.Pow(1 - y, v1 * 0.5 * pt);
+            p = 1 - System.Math.Pow(y, v1 * 0.5) * pt;
         }
 
         private void R400(double f, double x, double y, double xt, double v1, double v2, ref double p, double pt, double pz, double pxf, double vbb)
@@ -464,6 +464,8 @@ namespace Valletor.Math
 
             pt = pt * x;
             xt = xt + pt;
+            if (v1 == 1 && v2 > 1)
+                p = 1 - xt * 2 / System.Math.PI;
         }
 
 
