@@ -123,6 +123,8 @@ namespace Valletor.Tests
             Assert.Equal(5, manual.ManualSampleSize);
             Assert.Equal(5, valletor.ValletorStatistics.ManualDetails.SampleSize);
             Assert.True(manual.LowMean < manual.HighMean);
+            double[] sizeRow = output.DataGraphMedie[5 - 2];
+            Assert.Equal(sizeRow.Skip(1).Take(input.UpperLimit - 1).Average(), valletor.ValletorStatistics.ManualDetails.MeanAverage, 10);
 
             ManualSampleSizeOutput outside = valletor.CalculateManualSampleSize(input, output.DataGraphMedie, output.DataGraphDeviazioneStandard, 40, 40);
             Assert.False(outside.ManualSampleSizeSucceded);

@@ -102,7 +102,7 @@ public class Valletor : IValletor{
 			double minVal =	_math.FindMinValue(vDevStd, true,0);	
 			double maxVal = _math.FindMaxValue(vDevStd);
 			
-			double mean = _math.Average(vMedie);
+			double mean = _math.Average(vMedie, 1);
 			// The reported size is one above sampleSizeMean, which indexes rows from 1.
 			result.ManualSampleSize = sampleSizeMean + 1;
 			// Low and high spread are given as a percentage of the mean of the chosen row; a zero
