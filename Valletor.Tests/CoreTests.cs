@@ -186,6 +186,26 @@ namespace Valletor.Tests
         }
 
         [Fact]
+        public void PrintVectorAndMatrixWriteTheValuesBetweenTwoRules()
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                JMath.PrintVector(new[] { 1.5, 2.25 });
+                JMath.PrintMatrix(new[] { new[] { 3.0, 4.0 } }, 1, 2);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            string rule = "-------------------------\n";
+            Assert.Equal(rule + string.Format("{0:N2}\n{1:N2}\n", 1.5, 2.25) + rule
+                + rule + string.Format("{0:N5} {1:N5} ", 3.0, 4.0) + Environment.NewLine + rule, output.ToString());
+        }
+
+        [Fact]
         public void RandomizeFillsWholeNumbersBelowTheLimit()
         {
             double[] data = new double[500];
