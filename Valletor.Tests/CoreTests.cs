@@ -68,6 +68,10 @@ namespace Valletor.Tests
             Assert.True(valletor.ValletorStatistics.MaxToGraphAverage > valletor.ValletorStatistics.MintToGrahAverage);
 
             Assert.Throws<ArgumentException>(() => valletor.Calculate(new DataInput { UpperLimit = 20 }));
+
+            // Three values have six orders, fewer than the ten virtual samples asked for.
+            DataInput few = Fixture.Input(3, 10);
+            Assert.True(System.Threading.Tasks.Task.Run(() => valletor.Calculate(few)).Wait(TimeSpan.FromSeconds(20)));
         }
 
         [Fact]

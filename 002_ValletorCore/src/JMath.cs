@@ -224,13 +224,14 @@ namespace Valletor.Core{
 		    List<string> lstSequences=new List<string>(columns);
 		    int[] appoVett=new int[rows];
 		    string appo = "";
+		    IntX permutations = Factorial(rows);
 		    for(int j=0; j<columns; j++)
 		    {
 		        appoVett = PermutationWithoutRipetions(rows);
 		        appo = ToSequence(appoVett);
-		        // Every column gets a distinct permutation; when rows is small, there are fewer
-		        // permutations than columns and this loop never ends.
-		        while (!(lstSequences.IndexOf(appo) < 0))
+		        // Every column gets a distinct permutation while unused ones remain; once all
+		        // rows! permutations are taken, the further columns repeat them.
+		        while (!(lstSequences.IndexOf(appo) < 0) && lstSequences.Count < permutations)
 		        {
 		            appoVett = PermutationWithoutRipetions(rows);
 		            appo = ToSequence(appoVett);
