@@ -14,6 +14,12 @@ namespace Valletor.Tests
             new RegPol().LFIT(x, y, new double[x.Length], x.Length, a, 2, 2, 0);
             Assert.Equal(2, a[1], 6);
             Assert.Equal(3, a[2], 6);
+
+            // The slope held at 3, only the intercept fitted.
+            double[] held = { 0, 0, 3 };
+            new RegPol().LFIT(x, y, new double[x.Length], x.Length, held, 2, 1, 0);
+            Assert.Equal(2, held[1], 6);
+            Assert.Equal(3, held[2]);
         }
 
         [Fact]

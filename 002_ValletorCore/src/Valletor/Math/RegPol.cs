@@ -52,10 +52,10 @@ namespace Valletor.Math
 
             int j = 1, k = 1, l;
 
-            for (j = 1; j < ma; j++)
+            for (j = 1; j <= ma; j++)
             {
                 found = 0;
-                for (k = 1; k < mfit; k++)
+                for (k = 1; k <= mfit; k++)
                 {
                     // A parameter listed more than once among the fitted ones makes the list
                     // invalid.
@@ -87,8 +87,8 @@ namespace Valletor.Math
                 {
                     for (l = mfit + 1; l <= ma; l++)
                     {
-                        a2 = lista[l] * dyda[lista[l]];
-                        dy = dy - a[(int)a2];
+                        a2 = a[lista[l]] * dyda[lista[l]];
+                        dy = dy - a2;
                     }
                 }
 
