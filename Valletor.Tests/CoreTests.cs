@@ -96,7 +96,8 @@ namespace Valletor.Tests
             Assert.Equal(valletor.ValletorStatistics.AutomaticDetails.SampleSize, automatic.AutoSampleSize);
             Assert.True(automatic.LowMean < automatic.HighMean);
             double[] sizeRow = automatic.StandardDeviationCharData[automatic.AutoSampleSize - 2];
-            Assert.Equal(sizeRow.Skip(1).Take(input.UpperLimit).Max(), valletor.ValletorStatistics.AutomaticDetails.StandardDeviationMax);
+            Assert.Equal(sizeRow.Take(input.UpperLimit).Max(), valletor.ValletorStatistics.AutomaticDetails.StandardDeviationMax);
+            Assert.Equal(sizeRow.Take(input.UpperLimit).Average(), valletor.ValletorStatistics.AutomaticDetails.StandardDeviationAverage, 10);
         }
 
         [Fact]
@@ -129,6 +130,8 @@ namespace Valletor.Tests
             Assert.True(manual.LowMean < manual.HighMean);
             double[] sizeRow = output.DataGraphMedie[5 - 2];
             Assert.Equal(sizeRow.Skip(1).Take(input.UpperLimit - 1).Average(), valletor.ValletorStatistics.ManualDetails.MeanAverage, 10);
+            double[] deviationRow = output.DataGraphDeviazioneStandard[5 - 2];
+            Assert.Equal(deviationRow.Skip(1).Take(input.UpperLimit - 1).Average(), valletor.ValletorStatistics.ManualDetails.StandardDeviationAverage, 10);
 
             ManualSampleSizeOutput outside = valletor.CalculateManualSampleSize(input, output.DataGraphMedie, output.DataGraphDeviazioneStandard, 40, 40);
             Assert.False(outside.ManualSampleSizeSucceded);
@@ -145,7 +148,9 @@ namespace Valletor.Tests
             StudentSampleSizeOutput student = valletor.CalculateStudent(input, automatic, 10, 5, 0.05);
             Assert.Equal(18, valletor.ValletorStatistics.StudentDetails.SampleSize);
             double[] sizeRow = automatic.StandardDeviationCharData[18 - 2];
-            Assert.Equal(sizeRow.Skip(1).Take(input.UpperLimit).Max(), valletor.ValletorStatistics.StudentDetails.StandardDeviationMax);
+            Assert.Equal(sizeRow.Take(input.UpperLimit).Max(), valletor.ValletorStatistics.StudentDetails.StandardDeviationMax);
+            Assert.Equal(sizeRow.Take(input.UpperLimit).Average(), valletor.ValletorStatistics.StudentDetails.StandardDeviationAverage, 10);
+            Assert.NotEqual(0, student.MeansCharData[18 - 2][input.UpperLimit + 20]);
             Assert.NotNull(student.MeansCharData);
             Assert.Equal(2.11, Student.GetStudent().GetTStudentValue(18, 0.05));
         }

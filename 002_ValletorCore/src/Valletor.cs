@@ -115,7 +115,7 @@ public class Valletor : IValletor{
 			_statistics.ManualDetails.MeanAverage = mean;
 			_statistics.ManualDetails.MeanMax = _math.FindMaxValue(vMedie);
 			_statistics.ManualDetails.MeanMin = _math.FindMinValue(vMedie, true, 0);
-			_statistics.ManualDetails.StandardDeviationAverage = _math.Average(vDevStd);
+			_statistics.ManualDetails.StandardDeviationAverage = _math.Average(vDevStd, 1);
 			_statistics.ManualDetails.StandardDeviationMax = maxVal;
 			_statistics.ManualDetails.StandardDeviationMin = minVal;
 			_statistics.ManualDetails.SampleSize = sampleSizeMean + 1;
@@ -309,15 +309,16 @@ public class Valletor : IValletor{
 			
 			double[] vMedie = new double[input.UpperLimit+1];
 			double[] vMedieIntero = new double[vMedie.Length];
-			double[] vDevStd = new double[vMedie.Length+1];
+			double[] vDevStd = new double[vMedie.Length];
 			
 			for (int i = 0; i <= input.UpperLimit-1; i++){
 				vMedie[i] = copiaDati[k-1][i];
 			}
 			
+			// Slots 1 to UpperLimit take the virtual samples, chart columns 0 to UpperLimit-1.
 			for (int i = 1; i <= vMedie.Length-1; i++){
-				vMedieIntero[i] = copiaDati[k-1][i];
-				vDevStd[i] = deviazione[k-1][i];
+				vMedieIntero[i] = copiaDati[k-1][i-1];
+				vDevStd[i] = deviazione[k-1][i-1];
 			}
 			
 			double minValue = _math.FindMinValue(vDevStd, true, 0);
@@ -332,7 +333,7 @@ public class Valletor : IValletor{
 			_statistics.AutomaticDetails.MeanAverage = meanValue;
 			_statistics.AutomaticDetails.MeanMax = _math.FindMaxValue(vMedieIntero);
 			_statistics.AutomaticDetails.MeanMin = _math.FindMinValue(vMedieIntero, true, 0);
-			_statistics.AutomaticDetails.StandardDeviationAverage = _math.Average(vDevStd);
+			_statistics.AutomaticDetails.StandardDeviationAverage = _math.Average(vDevStd, 1);
 			_statistics.AutomaticDetails.StandardDeviationMax = maxValue;
 			_statistics.AutomaticDetails.StandardDeviationMin = minValue;
 			_statistics.AutomaticDetails.SampleSize = k+1;
@@ -657,8 +658,8 @@ public class Valletor : IValletor{
 			
 			for (int i = 1; i <= input.UpperLimit; i++)
 			{
-		        vMedia[i] = copiaDati[index-1][i];
-		        devStd[i] = deviazione[index-1][i];
+		        vMedia[i] = copiaDati[index-1][i-1];
+		        devStd[i] = deviazione[index-1][i-1];
 		    }
 
 			_statistics.StudentDetails.MeanAverage  = _math.Average(vMedia,1);;
