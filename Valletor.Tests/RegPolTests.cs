@@ -23,6 +23,32 @@ namespace Valletor.Tests
         }
 
         [Fact]
+        public void GaussjInvertsWithItsPivotSwapsUndoneAndRefusesASingularMatrix()
+        {
+            // A cyclic permutation: its inverse is its transpose, and full pivoting swaps twice.
+            double[][] covar = { new double[4], new double[] { 0, 0, 1, 0 }, new double[] { 0, 0, 0, 1 }, new double[] { 0, 1, 0, 0 } };
+            double[][] beta = { new double[2], new double[] { 0, 1 }, new double[] { 0, 2 }, new double[] { 0, 3 } };
+            new RegPol().GAUSSJ(covar, 3, beta, 1, 1);
+            Assert.Equal(new double[] { 0, 0, 0, 1 }, covar[1]);
+            Assert.Equal(new double[] { 0, 1, 0, 0 }, covar[2]);
+            Assert.Equal(new double[] { 0, 0, 1, 0 }, covar[3]);
+            Assert.Equal(new double[] { 3, 1, 2 }, new[] { beta[1][1], beta[2][1], beta[3][1] });
+
+            double[] same = { 0, 2, 2, 2 };
+            Assert.Throws<System.Exception>(() => new RegPol().LFIT(same, new double[] { 0, 1, 2, 3 }, new double[4], 4, new double[3], 2, 2, 0));
+        }
+
+        [Fact]
+        public void CovsrtKeepsTheVarianceOfEveryFittedParameter()
+        {
+            double[][] covar = { new double[3], new double[] { 0, 4, 1 }, new double[] { 0, 1, 9 } };
+            new RegPol().COVSRT(covar, 2, new[] { 0, 1, 2 }, 2);
+            Assert.Equal(4, covar[1][1]);
+            Assert.Equal(9, covar[2][2]);
+            Assert.Equal(1, covar[1][2]);
+        }
+
+        [Fact]
         public void AnovaGivesFWithResidualDegreesOfFreedom()
         {
             double[] x = { 0, 1, 2, 3, 4, 5 };

@@ -212,7 +212,7 @@ namespace Valletor.Math
             }
 
             covar[lista[0]][lista[0]] = swap;
-            for (j = 2; j <= mfit; j++)
+            for (j = 1; j <= mfit; j++)
             {
                 covar[lista[j]][lista[j]] = covar[0][j];
             }
@@ -471,8 +471,7 @@ namespace Valletor.Math
 
         /// <summary>
         /// Gauss-Jordan elimination with full pivoting. The matrix is replaced by its inverse and
-        /// beta by the solution. On a singular matrix it returns early without raising anything,
-        /// leaving both arrays partly reduced.
+        /// beta by the solution. A singular matrix throws.
         /// </summary>
         public void GAUSSJ(double[][] covar, int mfit, double[][] beta, int m, int MP)
         {
@@ -506,7 +505,7 @@ namespace Valletor.Math
                                 }
                             }
                             else if (ipiv[k] > 1)
-                                return; //error condition
+                                throw new Exception("Singular matrix"); //error condition
                         }
                     }
                 }
@@ -532,7 +531,7 @@ namespace Valletor.Math
                 indxc[i] = icol;
 
                 if (covar[icol][icol] == 0) /*singular matrix*/
-                    return; /*error condition*/
+                    throw new Exception("Singular matrix"); /*error condition*/
 
                 pivinv = 1 / covar[icol][icol];
                 covar[icol][icol] = 1;
@@ -565,9 +564,9 @@ namespace Valletor.Math
                     }
                 }
             }
-            // Undoes the column swaps, recorded in indxr and indxc, to put the inverse back in its
-            // original column order.
-            for (int l = 1; l < mfit; l++)
+            // Undoes the column swaps, recorded in indxr and indxc, last first, to put the inverse
+            // back in its original column order.
+            for (int l = mfit; l >= 1; l--)
             {
                 if (indxr[l] != indxc[l])
                 {
