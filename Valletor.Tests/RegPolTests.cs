@@ -69,6 +69,9 @@ namespace Valletor.Tests
         [InlineData(10, 1, 5, 0.025, "+")]
         [InlineData(2, 1, 7, 0.200, "ns")]
         [InlineData(6, 4, 6, 0.027, "+")]
+        [InlineData(5, 3, 5, 0.058, "ns")]
+        [InlineData(10, 3, 1, 0.227, "ns")]
+        [InlineData(4, 1, 1, 0.295, "ns")]
         public void PfGivesTheFTailProbabilityAndItsGrade(double f, int v1, int v2, double expected, string grade)
         {
             double prf = 0;

@@ -429,19 +429,19 @@ namespace Valletor.Math
             pt = y;
             pxf = y;
 
-            if (v2 == 1)
+            // For v1 above 1 the second term of 26.6.8 is taken off xt; then pt and pxf start
+            // again for the series of A(t|v2).
+            if (v1 > 1)
             {
                 pt = 1;
                 pxf = 1;
-                if (v1 == 1)
-                    p = 1 - xt * 2 / 3.141592653599;
 
                 for (int a = 2; a <= (v2 - 1); a = a + 2)
                 {
                     pxf = (pxf * a) / (a - 1);
                 }
 
-                pxf = System.Math.Pow(pxf * y, v2 * x);
+                pxf = pxf * System.Math.Pow(y, v2) * x;
                 pz = 1;
                 pt = 1;
                 vbb = v2 + 1;
@@ -454,6 +454,8 @@ namespace Valletor.Math
                 }
 
                 xt = xt - pt * pxf;
+                pt = y;
+                pxf = y;
             }
 
             for (int a = 2; a <= (v2 - 3); a = a + 2)
@@ -463,9 +465,9 @@ namespace Valletor.Math
             }
 
             pt = pt * x;
-            xt = xt + pt;
-            if (v1 == 1 && v2 > 1)
-                p = 1 - xt * 2 / System.Math.PI;
+            if (v2 > 1)
+                xt = xt + pt;
+            p = 1 - xt * 2 / System.Math.PI;
         }
 
 
