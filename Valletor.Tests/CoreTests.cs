@@ -83,6 +83,10 @@ namespace Valletor.Tests
             DataOutput trimmed = valletor.Trimming(input, output, 5);
             Assert.True(trimmed.DataGraphMedie[0].Max() < output.DataGraphMedie[0].Max());
             Assert.Throws<ArgumentOutOfRangeException>(() => valletor.Trimming(input, output, 11));
+
+            // The extremes are searched from the start index, even when a larger or smaller value lies before it.
+            Assert.Equal(2, valletor.Math.FindMinValuePosition(new double[] { 1, 5, 3, 4 }, 1));
+            Assert.Equal(2, valletor.Math.FindMaxValuePosition(new double[] { 9, 5, 7, 4 }, 1));
         }
 
         [Fact]

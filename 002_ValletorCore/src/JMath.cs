@@ -138,11 +138,11 @@ namespace Valletor.Core{
 	        try
         	{
 				int ret = 0;
-				double minValue = this.FindMinValue(data, false, 0);;
+				double minValue = this.FindMinValue(data.Skip(startIndex).ToArray(), false, 0);;
 				for (int i = startIndex; i < data.Length; i++)
 				{
-					// Returns the first position holding the minimum; if that minimum lies before
-					// startIndex and does not reappear, 0 is returned.
+					// Returns the first position from startIndex holding the minimum of that range;
+					// an empty range gives 0.
 					if (data[i] == minValue)
 					{
 						ret = i;
@@ -162,7 +162,7 @@ namespace Valletor.Core{
 	        try
         	{
 					int ret = 0;
-					double minValue = this.FindMaxValue(data);
+					double minValue = this.FindMaxValue(data.Skip(startIndex).ToArray());
 				
 					for (int i = startIndex; i < data.Length; i++)
 					{
