@@ -11,13 +11,14 @@ namespace Valletor.Tests
             double[] x = { 0, 1, 2, 3, 4, 5 };
             double[] y = { 0, 5, 8, 11, 14, 17 };
             double[] a = new double[3];
-            new RegPol().LFIT(x, y, new double[x.Length], x.Length, a, 2, 2, 0);
+            double chisq = 0;
+            new RegPol().LFIT(x, y, new double[x.Length], x.Length, a, 2, 2, ref chisq);
             Assert.Equal(2, a[1], 6);
             Assert.Equal(3, a[2], 6);
 
             // The slope held at 3, only the intercept fitted.
             double[] held = { 0, 0, 3 };
-            new RegPol().LFIT(x, y, new double[x.Length], x.Length, held, 2, 1, 0);
+            new RegPol().LFIT(x, y, new double[x.Length], x.Length, held, 2, 1, ref chisq);
             Assert.Equal(2, held[1], 6);
             Assert.Equal(3, held[2]);
         }
@@ -35,7 +36,8 @@ namespace Valletor.Tests
             Assert.Equal(new double[] { 3, 1, 2 }, new[] { beta[1][1], beta[2][1], beta[3][1] });
 
             double[] same = { 0, 2, 2, 2 };
-            Assert.Throws<System.Exception>(() => new RegPol().LFIT(same, new double[] { 0, 1, 2, 3 }, new double[4], 4, new double[3], 2, 2, 0));
+            double chisq = 0;
+            Assert.Throws<System.Exception>(() => new RegPol().LFIT(same, new double[] { 0, 1, 2, 3 }, new double[4], 4, new double[3], 2, 2, ref chisq));
         }
 
         [Fact]
@@ -55,7 +57,8 @@ namespace Valletor.Tests
             double[] y = { 0, 2.1, 3.9, 6.2, 7.8, 10.1 };
             double[] a = new double[3];
             RegPol regPol = new RegPol();
-            regPol.LFIT(x, y, new double[x.Length], x.Length, a, 2, 2, 0);
+            double chisq = 0;
+            regPol.LFIT(x, y, new double[x.Length], x.Length, a, 2, 2, ref chisq);
             string sign = "";
             double r2 = 0, f = 0, prf = 0, explained = 0, residual = 0;
             regPol.ANOVARegPol(x, y, 2, a, ref sign, ref r2, ref f, ref prf, ref explained, ref residual, true, 0, 0);

@@ -362,7 +362,7 @@ public class Valletor : IValletor{
 					f[t] = retta[t];
 				}
 
-				registrationPolicy.LFIT(d, f, i, retta.Length, a, ma, ma, c);
+				registrationPolicy.LFIT(d, f, i, retta.Length, a, ma, ma, ref c);
 			}
 			else{
 				//Periodo in cui si cambia la variabile D

@@ -19,10 +19,10 @@ namespace Valletor.Math
 
 
         /// <summary>
-        /// The lista table holds six entries, so ma can be at most 5. chisq is passed by value, so
-        /// the total gathered here never reaches the caller.
+        /// The lista table holds six entries, so ma can be at most 5. The chi-square of the fit is
+        /// added to chisq.
         /// </summary>
-        public void LFIT(double[] x, double[] y, double[] sig, int NDATA, double[] a, int ma, int mfit, double chisq)
+        public void LFIT(double[] x, double[] y, double[] sig, int NDATA, double[] a, int ma, int mfit, ref double chisq)
 			 /*Linear least-squares fit of the polynomial basis functions (funcs) to the data vectors x and y,
 			 with number of points NDATA. The input vector sig holds the standard deviation of each observation.
 			 The first mfit parameters are fitted, the remaining ones up to ma are held fixed at their values in a.
