@@ -121,9 +121,9 @@ namespace Valletor.Core{
 
 		public double FindMaxValue(double[][] data)
 		{
-			// Starts at 0, so an all-negative matrix reports 0.
+			// Starts at double.MinValue, so an all-negative matrix reports its own maximum.
 			double lMax = 0;
-			double lMaxMax = 0; 
+			double lMaxMax = double.MinValue; 
 			for (long i = 0; i < data.Length; i++)
 			{
 				 lMax = this.FindMaxValue(data[i]);
@@ -264,16 +264,16 @@ namespace Valletor.Core{
         {
             string[] lines = File.ReadAllLines(fileName);
             int rows = lines.Length;
-            // Column count comes from the first line; longer later lines overflow and repeated
-            // spaces give empty fields that fail to parse.
-            int columns = lines[0].Split(" ".ToCharArray()).Length;
+            // Column count comes from the longest line; repeated spaces are read as one, and the
+            // cells of shorter lines past their end stay zero.
+            int columns = lines.Max(line => line.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).Length);
             double[][] toreturn = InitializeMatrix(rows, columns);
             int i = -1; int j = 0;
             foreach(string line in lines)
             {
                 j = 0;
                 i++;
-                string[] values = line.Split(" ".ToCharArray());
+                string[] values = line.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                 foreach (string val in values)
                 {
                     toreturn[i][j++] = double.Parse(val);

@@ -464,10 +464,9 @@ public class Valletor : IValletor{
 				maxPos = 0;
 				minPos = 0;
 				DataGraph1[i].CopyTo(rigaTroncamento, 0);
-				// The loop runs mytrim+1 times, so even 0 percent replaces one maximum and one
-				// minimum per row. With UpperLimit 50 and 10 percent, mytrim is 5 and six pairs
-				// are replaced.
-				for (int j = 0; j <= mytrim; j++){
+				// The loop runs mytrim times, so 0 percent leaves the row as it is. With UpperLimit
+				// 50 and 10 percent, mytrim is 5 and five pairs are replaced.
+				for (int j = 0; j < mytrim; j++){
 					maxPos =  _math.FindMaxValuePosition(rigaTroncamento, 1);
 					minPos = _math.FindMinValuePosition(rigaTroncamento, 1);
 					average = _math.Average(rigaTroncamento, 0);
