@@ -251,7 +251,7 @@ namespace Valletor.Drawing
 						double passegen = colv / _columns;
 						//以抽样点为循环
 
-						for (int i1 = 0; i1 < _columns - 1; i1++)
+						for (int i1 = 0; i1 < _columns; i1++)
 						{
 
 
