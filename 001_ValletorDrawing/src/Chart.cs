@@ -288,10 +288,12 @@ namespace Valletor.Drawing
 
 				}
 			}
-			catch
-			{ }
-			// Also runs after any exception inside the try, so ChartImage may hold a partly drawn
-			// chart.
+			finally
+			{
+				g.Dispose();
+			}
+			// Reached only when the drawing succeeded; an exception inside the try goes on to the
+			// caller and ChartImage keeps what it held.
 			_chartImage = i;
 		}
 
