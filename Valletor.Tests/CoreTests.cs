@@ -84,6 +84,11 @@ namespace Valletor.Tests
             Assert.True(trimmed.DataGraphMedie[0].Max() < output.DataGraphMedie[0].Max());
             Assert.Throws<ArgumentOutOfRangeException>(() => valletor.Trimming(input, output, 11));
 
+            // Columns 0 to 9 hold the ten virtual samples; column 10 is not filled.
+            double[][] row = { new double[] { 1, 5, 5, 5, 5, 5, 5, 5, 5, 9, 0 } };
+            DataOutput small = valletor.Trimming(new DataInput { DataLenght = 1, UpperLimit = 10 }, new DataOutput { DataGraphMedie = row, DataGraphDeviazioneStandard = row }, 10);
+            Assert.Equal(new double[] { 5, 5, 5, 5, 5, 5, 5, 5, 5, 5, 0 }, small.DataGraphMedie[0]);
+
             // The extremes are searched from the start index, even when a larger or smaller value lies before it.
             Assert.Equal(2, valletor.Math.FindMinValuePosition(new double[] { 1, 5, 3, 4 }, 1));
             Assert.Equal(2, valletor.Math.FindMaxValuePosition(new double[] { 9, 5, 7, 4 }, 1));

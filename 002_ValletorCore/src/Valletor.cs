@@ -456,19 +456,19 @@ public class Valletor : IValletor{
 			int minPos = 0;
 			
 			double average = 0;
-			// Column 0 is included in the working row, but the extreme searches start at column 1,
-			// so column 0 only enters the average.
-			double[] rigaTroncamento = new double[input.UpperLimit + 1];
+			// The working row holds the virtual samples, columns 0 to UpperLimit-1; column
+			// UpperLimit is not filled and is left as it is.
+			double[] rigaTroncamento = new double[input.UpperLimit];
 			
 			for (int i = 0; i < input.DataLenght; i++){
 				maxPos = 0;
 				minPos = 0;
-				DataGraph1[i].CopyTo(rigaTroncamento, 0);
+				Array.Copy(DataGraph1[i], rigaTroncamento, input.UpperLimit);
 				// The loop runs mytrim times, so 0 percent leaves the row as it is. With UpperLimit
 				// 50 and 10 percent, mytrim is 5 and five pairs are replaced.
 				for (int j = 0; j < mytrim; j++){
-					maxPos =  _math.FindMaxValuePosition(rigaTroncamento, 1);
-					minPos = _math.FindMinValuePosition(rigaTroncamento, 1);
+					maxPos =  _math.FindMaxValuePosition(rigaTroncamento, 0);
+					minPos = _math.FindMinValuePosition(rigaTroncamento, 0);
 					average = _math.Average(rigaTroncamento, 0);
 					// Each extreme is replaced by the row average instead of being removed, so the
 					// row length and column positions stay fixed.
