@@ -24,7 +24,7 @@ namespace Valletor.Math
         /// </summary>
         public void LFIT(double[] x, double[] y, double[] sig, int NDATA, double[] a, int ma, int mfit, ref double chisq)
 			 /*Linear least-squares fit of the polynomial basis functions (funcs) to the data vectors x and y,
-			 with number of points NDATA. The input vector sig holds the standard deviation of each observation.
+			 of length NDATA, whose points sit at indices 1 to NDATA - 1. The input vector sig holds the standard deviation of each observation.
 			 The first mfit parameters are fitted, the remaining ones up to ma are held fixed at their values in a.
 			 On output a holds the fitted parameters. */
         {
