@@ -71,7 +71,9 @@ namespace Valletor.Tests
 
             // Three values have six orders, fewer than the ten virtual samples asked for.
             DataInput few = Fixture.Input(3, 10);
-            Assert.True(System.Threading.Tasks.Task.Run(() => valletor.Calculate(few)).Wait(TimeSpan.FromSeconds(20)));
+            System.Threading.Thread calculation = new System.Threading.Thread(() => valletor.Calculate(few)) { IsBackground = true };
+            calculation.Start();
+            Assert.True(calculation.Join(TimeSpan.FromSeconds(20)));
         }
 
         [Fact]
