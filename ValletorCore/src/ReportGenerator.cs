@@ -13,7 +13,7 @@ namespace Valletor.Core
         {
             // Capacity of 500 is only a starting size; the builder grows as the report gets
             // longer.
-            StringBuilder report = new System.Text.StringBuilder(500);
+            StringBuilder report = new StringBuilder(500);
 
             // Any exception while building appends its message to whatever text is already
             // written, so a partial report plus the error is returned instead of throwing.
@@ -21,9 +21,9 @@ namespace Valletor.Core
             {
                 // An exact type match is required, so a subclass of Statistics or any other
                 // IStatistics gives an empty report with no error text.
-                if (statistics.GetType().Equals(typeof(global::Valletor.Core.Statistics)))
+                if (statistics.GetType().Equals(typeof(Statistics)))
                 {
-                    global::Valletor.Core.Statistics s = (statistics as global::Valletor.Core.Statistics);
+                    Statistics s = (Statistics)statistics;
 
                     report.AppendLine("************************************************************************************************************************************************************");
                     // Date and time are read in two separate calls and can straddle midnight,
@@ -132,15 +132,12 @@ namespace Valletor.Core
 
                     // The closing rule has no line break, so the report ends without a trailing
                     // newline.
-                    report.AppendFormat("************************************************************************************************************************************************************")
-;                }
+                    report.AppendFormat("************************************************************************************************************************************************************");
+                }
             }
             catch (Exception ex)
             {
                 report.Append(ex.Message);
-            }
-            finally 
-            {
             }
 
             return report.ToString();
