@@ -138,7 +138,7 @@ namespace Valletor.Core{
 	        try
         	{
 				int ret = 0;
-				double minValue = this.FindMinValue(data.Skip(startIndex).ToArray(), false, 0);;
+				double minValue = this.FindMinValue(data.Skip(startIndex).ToArray(), false, 0);
 				for (int i = startIndex; i < data.Length; i++)
 				{
 					// Returns the first position from startIndex holding the minimum of that range;
@@ -162,11 +162,11 @@ namespace Valletor.Core{
 	        try
         	{
 					int ret = 0;
-					double minValue = this.FindMaxValue(data.Skip(startIndex).ToArray());
+					double maxValue = this.FindMaxValue(data.Skip(startIndex).ToArray());
 				
 					for (int i = startIndex; i < data.Length; i++)
 					{
-						if (data[i] == minValue)
+						if (data[i] == maxValue)
 						{
 							ret = i;
 							break;
@@ -201,8 +201,8 @@ namespace Valletor.Core{
 	        try
         	{
 				if (excludeValue){
-					double[] dataa = data.Where(d => d != valueToExclude).ToArray();
-					return dataa.Min();
+					double[] remaining = data.Where(d => d != valueToExclude).ToArray();
+					return remaining.Min();
 				}
 		
 
@@ -218,9 +218,7 @@ namespace Valletor.Core{
 
 		public double[][] BuildRandomMatrix(int rows, int columns)
 		{
-		    int[] values=new int[rows];
 		    double[][] matDati = InitializeMatrix(rows, columns);
-		    List<int[]> lstValues=new List<int[]>(columns);
 		    List<string> lstSequences=new List<string>(columns);
 		    int[] appoVett=new int[rows];
 		    string appo = "";
@@ -246,9 +244,9 @@ namespace Valletor.Core{
 
 		public void Randomize(double[] data, long upperLimit)
 		{
-		    Random super_random=new Random();
+		    Random random=new Random();
 		    for(int j=0;j<data.Length;j++)
-		        data[j]=Math.Floor(super_random.NextDouble()*upperLimit);
+		        data[j]=Math.Floor(random.NextDouble()*upperLimit);
 		}
 
         public static double[][] InitializeMatrix(int rows, int columns)
@@ -287,8 +285,8 @@ namespace Valletor.Core{
 		{
 		    // A new Random per call is seeded from the clock, so calls close in time can repeat
 		    // the same permutation and are caught by the duplicate check.
-		    Random super_random=new Random();
-		    int[] i=new int[n];
+		    Random random=new Random();
+		    int[] permutation=new int[n];
 		    List<bool> boolValues=new List<bool>(n);
 		    
 			boolValues.AddRange(new bool[n]);
@@ -296,7 +294,7 @@ namespace Valletor.Core{
 		    int r=0;
 		    for(int j=0;j<n;j++)
 		    {
-		        r=super_random.Next(n);
+		        r=random.Next(n);
 		        if(boolValues[r])
 		        {
 		            // A taken slot is replaced by the first free one, so the result is always a
@@ -307,9 +305,9 @@ namespace Valletor.Core{
 		        else
 		            boolValues[r]=true;
 		        
-		        i[j]=r;
+		        permutation[j]=r;
 		    }
-		    return i;
+		    return permutation;
 		}
 		
 		private string ToSequence(int[] values)
