@@ -24,11 +24,11 @@ namespace Valletor.Core{
     	
 		
 
-		int h;
+		private int _upperLimit = 0;
 		/// <summary>
 		/// Number of resampled columns.
 		/// </summary>
-		public int UpperLimit{get{ return h; } set{h = value; } }
+		public int UpperLimit{get{ return _upperLimit; } set{_upperLimit = value; } }
 
 	    public DataInput()
         {
