@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Valletor.Core.Interfaces;
 
 namespace Valletor.Core
@@ -133,7 +132,6 @@ namespace Valletor.Core
         private double _sloAS;
         private double _intBS;
         private double _sloBS;
-        private Statistics.StatisticsCalculatedDelegate _statisticCalculated;
 
         public StatisticsDetails AutomaticDetails
         {
@@ -267,13 +265,7 @@ namespace Valletor.Core
             set => this._bD = value;
         }
 
-        public event Statistics.StatisticsCalculatedDelegate OnStatisticCalculated
-        {
-            [MethodImpl(MethodImplOptions.Synchronized)]
-            add => this._statisticCalculated += value;
-            [MethodImpl(MethodImplOptions.Synchronized)]
-            remove => this._statisticCalculated -= value;
-        }
+        public event StatisticsCalculatedDelegate OnStatisticCalculated;
 
         public Statistics()
         {
@@ -364,9 +356,9 @@ namespace Valletor.Core
             this._valletorStErr = System.Math.Pow(this._math.SquareSum(pseudoMeans, 0) / (sampleNumber * (sampleNumber - 1)), 0.5);
             this._valletorStErrSD = System.Math.Pow(this._math.SquareSum(pseudoStDevs, 0) / (sampleNumber * (sampleNumber - 1)), 0.5);
             // Raised only after every result field has been stored.
-            if (this._statisticCalculated == null)
+            if (this.OnStatisticCalculated == null)
                 return;
-            this._statisticCalculated();
+            this.OnStatisticCalculated();
         }
 
         public delegate void StatisticsCalculatedDelegate();
