@@ -148,7 +148,7 @@ public class Valletor : IValletor{
 				
 				double r2 = 0;
 				double varianza = 0;
-				double[] interceptDS_Sinistra = new double[3];
+				double[] intercettaDS_Sinistra = new double[3];
 				double[] intercettaDS_Destra = new double[3];
 				double[] intercettaAst_Sinistra = new double[3];
 				double[] intercettaAst_Destra = new double[3];
@@ -168,7 +168,7 @@ public class Valletor : IValletor{
 					
 					//Per la retta del campiomento sinistro dei DS
 					double[] rettaDS_Sinistra = DetectRepliches(input, dimRetta, sinistra, true ,true);
-					ScatterLine(rettaDS_Sinistra, 2, interceptDS_Sinistra, varianza, ref r2,true, dimRetta, 0);
+					ScatterLine(rettaDS_Sinistra, 2, intercettaDS_Sinistra, varianza, ref r2,true, dimRetta, 0);
 					// retteDS row dimRetta-2 holds the four r2 values for that split; column 0 is
 					// never written and stays zero.
 					retteDS[dimRetta-2][1] = r2;
@@ -180,7 +180,7 @@ public class Valletor : IValletor{
 					
 					//Per la retta del campiomento destro dei DS
 					double[] retta_ds_destra = DetectRepliches(input, dimRetta, destra, true ,false);
-					ScatterLine(retta_ds_destra, 2, intercettaDS_Destra, varianza, ref r2,false, dimRetta, interceptDS_Sinistra[1] + interceptDS_Sinistra[2]*dimRetta);
+					ScatterLine(retta_ds_destra, 2, intercettaDS_Destra, varianza, ref r2,false, dimRetta, intercettaDS_Sinistra[1] + intercettaDS_Sinistra[2]*dimRetta);
 					retteDS[dimRetta-2][3] = r2;
 					
 					//Per la retta del campiomento destro degli AST
@@ -243,17 +243,17 @@ public class Valletor : IValletor{
 
 			// A_D and B_D are the left envelope lines evaluated at the chosen size; retta1_ast and
 			// retta2_ast are constant lines at those levels.
-			double A_D = interceptDS_Sinistra[1] + interceptDS_Sinistra[2]*numSamp;
+			double A_D = intercettaDS_Sinistra[1] + intercettaDS_Sinistra[2]*numSamp;
 			double B_D = intercettaAst_Sinistra[1] + intercettaAst_Sinistra[2] * numSamp;
 
 			for (int i = 1; i <= input.DataLenght-1; i++){
-				retta1_DS[i] = interceptDS_Sinistra[1]+interceptDS_Sinistra[2]*i;
+				retta1_DS[i] = intercettaDS_Sinistra[1]+intercettaDS_Sinistra[2]*i;
 				retta2_DS[i] = intercettaAst_Sinistra[1]+intercettaAst_Sinistra[2]*i;
 				retta1_ast[i] = A_D;
 				retta2_ast[i] = B_D;
 			}
-			_statistics.IntAS = interceptDS_Sinistra[1];
-			_statistics.SloAS = interceptDS_Sinistra[2];
+			_statistics.IntAS = intercettaDS_Sinistra[1];
+			_statistics.SloAS = intercettaDS_Sinistra[2];
 			_statistics.IntBS = intercettaAst_Sinistra[1];
 			_statistics.SloBS = intercettaAst_Sinistra[2];
 			_statistics.AD = retta1_ast[3];
@@ -286,8 +286,8 @@ public class Valletor : IValletor{
 			}
 			
 			
-			double y0 = (_statistics.MaxToGraphAverage - _statistics.MintToGrahAverage)/15;
-			double y1 = (_statistics.MaxToGraphDevStd - _statistics.MinToGraphDevStd)/15;
+			double step1 = (_statistics.MaxToGraphAverage - _statistics.MintToGrahAverage)/15;
+			double step2 = (_statistics.MaxToGraphDevStd - _statistics.MinToGraphDevStd)/15;
 			
 			//Variabili di lettura e scrittura sui sample
 			double[] medie = new double[16];
@@ -296,8 +296,8 @@ public class Valletor : IValletor{
 			medie[1] = _statistics.MintToGrahAverage;
 			deviazioni[1] = _statistics.MinToGraphDevStd;
 			for (int i = 2; i <= 15; i++){
-				medie[i] = medie[i-1] + y0;
-				deviazioni[i] = deviazioni[i-1] + y1;
+				medie[i] = medie[i-1] + step1;
+				deviazioni[i] = deviazioni[i-1] + step2;
 			}
 
 			// Columns from UpperLimit+4 on hold a vertical scale of 16 values drawn in the chosen
@@ -350,25 +350,25 @@ public class Valletor : IValletor{
 		private void ScatterLine(double[] retta, int ma,double[] a, double numRep, ref double r2, bool left, int numCamp, double mioValoreRetta){
 			// ma is the number of fit coefficients; a is filled with intercept at a[1] and slope
 			// at a[2], as read by the callers.
-			double c = 0; 
-			double[]d = new double[retta.Length];
-			double[]f = new double[retta.Length]; 
-			double[]i = new double[retta.Length];
-			CSMath.RegPol registrationPolicy = new CSMath.RegPol();
+			double chisq = 0; 
+			double[]x = new double[retta.Length];
+			double[]y = new double[retta.Length]; 
+			double[]sig = new double[retta.Length];
+			CSMath.RegPol regressione = new CSMath.RegPol();
 
 			if (left){
 				for (int t = 0; t < retta.Length; t++){
-					d[t] = t;
-					f[t] = retta[t];
+					x[t] = t;
+					y[t] = retta[t];
 				}
 
-				registrationPolicy.LFIT(d, f, i, retta.Length, a, ma, ma, ref c);
+				regressione.LFIT(x, y, sig, retta.Length, a, ma, ma, ref chisq);
 			}
 			else{
 				//Periodo in cui si cambia la variabile D
 				for (int t = 0; t < (retta.Length-2); t++){
-					d[t] = t + numCamp;
-					f[t] = retta[t];
+					x[t] = t + numCamp;
+					y[t] = retta[t];
 				}
 				
 				//Stiamo facendo uno swap tra i vettori per infilare la seconda dimensione nella prima pozione
@@ -378,24 +378,24 @@ public class Valletor : IValletor{
 				// Shifts the series one slot up so the first point sits at index 1, as the fit
 				// reads from index 1.
 				for (int t = 1; t <= retta.Length-2; t++){
-					appoggio1[t] = f[t-1];
-					appoggio2[t] = i[t-1];
-					appoggio3[t] = d[t-1];
+					appoggio1[t] = y[t-1];
+					appoggio2[t] = sig[t-1];
+					appoggio3[t] = x[t-1];
 				}
 				for (int t = 1; t <= retta.Length-2; t++){
-				  f[t] = appoggio1[t];
-				  i[t] = appoggio2[t];
-				  d[t] = appoggio3[t];
+				  y[t] = appoggio1[t];
+				  sig[t] = appoggio2[t];
+				  x[t] = appoggio3[t];
 				}
 			}
-			string dum = "";
-			double y = 0;
+			string sign = "";
+			double F = 0;
 			
-			double ret_dev = 0;
-			double ret_app = 0;
-			double r2Appoggio = 0;
+			double devianzaStimati = 0;
+			double prf = 0;
+			double errore = 0;
 			
-			registrationPolicy.ANOVARegPol(d, f, ma, a, ref dum, ref r2, ref y, ref ret_app, ref ret_dev, ref r2Appoggio, left,numCamp, mioValoreRetta);
+			regressione.ANOVARegPol(x, y, ma, a, ref sign, ref r2, ref F, ref prf, ref devianzaStimati, ref errore, left,numCamp, mioValoreRetta);
 		}
 		
 		private double[] DetectRepliches(DataInput input, int numCamp, double[][] matIn, bool alte ,bool left)
