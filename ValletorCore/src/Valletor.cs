@@ -160,7 +160,7 @@ public class Valletor : IValletor{
 			    // and right of the split. The right fits get the left line's value at the split so
 			    // they join it there.
 			    for (int dimRetta = 3; dimRetta <= input.DataLenght-3; dimRetta++){ //Procedura che equivale a due cicli for
-					double[][] sinistra =JMath.InitializeMatrix(dimRetta + 1, input.UpperLimit + 1);;
+					double[][] sinistra =JMath.InitializeMatrix(dimRetta + 1, input.UpperLimit + 1);
 					double[][] destra =JMath.InitializeMatrix(input.DataLenght - dimRetta + 1, input.UpperLimit + 1);
 					
 					JMath.CopyMatrix(trimmingOutput.DataGraphMedie, sinistra, dimRetta + 1, input.UpperLimit + 1);
@@ -190,7 +190,6 @@ public class Valletor : IValletor{
 			    }  
 
 				double[] coefficientiRette = new double[5];
-				double[][] coefficientiTotaliRette = null; 
 				
 			// Index 0 stays zero and k starts at 1, so sommaGlobale[1] belongs to split 3; the
 			// array has exactly one slot per split from 3 to DataLenght-3.
@@ -510,7 +509,6 @@ public class Valletor : IValletor{
 				
 				double[][] mat2 = JMath.InitializeMatrix (row, column+1);
 				double[][] mat3 = JMath.InitializeMatrix (row+1, column+1);
-				double[][] mat4 = JMath.InitializeMatrix (row, column+1);
 				
 				for (int j = 1; j <= input.UpperLimit; j++)
 					for (int i = 1; i <= input.DataLenght; i++) 
@@ -575,7 +573,6 @@ public class Valletor : IValletor{
 		{
 			int sampleSize = 0;
 
-			int backUpSampleSize = sampleSize;
 			StudentSampleSizeOutput result = new StudentSampleSizeOutput();
 			
 			// 9999 marks that no n up to 31 met the bound.
@@ -589,17 +586,12 @@ public class Valletor : IValletor{
 				throw new ValletorExceptions.StudentException("The specified maximum difference between sample and population means is not valid");
 			}
 
-			double r2 = _math.SquareSum(input.Data,1);
-			double varianza = _math.Average(input.Data,1);
-			double sr = preSamplingStudent;
-
 			double erroreTollerato = 0;
-			backUpSampleSize = sampleSize;
 			// Takes the smallest n from 2 to 31 where s/sqrt(n) times t(n, alpha) is within the
 			// accepted error. E.g. s 10, error 5: t must be at most 0.5*sqrt(n).
 			for (int n = 2; n <= 31; n++)
 			{
-				erroreTollerato = sr / System.Math.Pow(n, 0.5) * Student.GetStudent().GetTStudentValue(n, alphaStudent);
+				erroreTollerato = preSamplingStudent / System.Math.Pow(n, 0.5) * Student.GetStudent().GetTStudentValue(n, alphaStudent);
 
 				if (erroreTollerato <= maxAcceptedError)
 				{
@@ -614,7 +606,6 @@ public class Valletor : IValletor{
 			}
 			if (sampleSize == 9999)
 			{
-				sampleSize = backUpSampleSize;
 				throw new ValletorExceptions.StudentException("The Max. accepted error is incoherent with the pre-sampling data. Try with a higher one");
 			}
 
@@ -661,7 +652,7 @@ public class Valletor : IValletor{
 		        devStd[i] = deviazione[index-1][i-1];
 		    }
 
-			_statistics.StudentDetails.MeanAverage  = _math.Average(vMedia,1);;
+			_statistics.StudentDetails.MeanAverage  = _math.Average(vMedia,1);
 			_statistics.StudentDetails.MeanMax = _math.FindMaxValue(vMedia);
 			_statistics.StudentDetails.MeanMin = _math.FindMinValue(vMedia, true, 0);
 			_statistics.StudentDetails.StandardDeviationAverage = _math.Average(devStd, 1);
