@@ -31,13 +31,11 @@ namespace Valletor.Math
             #region variabili
 
 
-            JMath jm = new JMath();
             // Entries 1 to mfit name the fitted parameters. The loop below appends the held
             // parameters after them.
             int[] lista = new int[] { 0, 1, 2, 3, 4, 5 };
             double[][] beta = JMath.InitializeMatrix(ma + 1, 2);
-            double[][] covar;
-             covar  =  JMath.InitializeMatrix(6, 6);
+            double[][] covar = JMath.InitializeMatrix(6, 6);
             double[] dyda = new double[6];
             int mmfit = 0;
             int found = 0;
@@ -356,10 +354,6 @@ namespace Valletor.Math
             // f1 = 1/((v1/v2)F + 1). For v1 = 1, v2 = 4 and F = 4 this gives 0.5.
             f1 = 1 / ((double)v1 / v2 * f + 1);
             x = 1 - f1;
-            sumk = 1;
-            prf1 = 1;
-            sumr = v1;
-            pxf1 = v2;
 
             if (v1 % 2 != 0)
             {
