@@ -108,19 +108,19 @@ namespace Valletor.Drawing
 		public void Draw()
 		{
 			//设置画布大小
-			Image i = new Bitmap(_width, _height);
-			Graphics g = Graphics.FromImage(i);
+			Image image = new Bitmap(_width, _height);
+			Graphics g = Graphics.FromImage(image);
 			try
 			{
 				// The bitmap starts transparent, so the white fill gives the report an opaque
 				// background.
 				g.FillRectangle(new SolidBrush(Color.White), 0, 0, _width, _height);
 				//画图颜色
-				Brush c = new SolidBrush(Color.Black);
+				Brush brush = new SolidBrush(Color.Black);
 				//顶点图形
-				Rectangle rectp = new Rectangle();
-				rectp.Width = 6;
-				rectp.Height = 6;
+				Rectangle markerRect = new Rectangle();
+				markerRect.Width = 6;
+				markerRect.Height = 6;
 
 				double x1 = 0, y1 = 0, x2 = 0, y2 = 0;
 				//图形向上面移动的距离
@@ -131,8 +131,7 @@ namespace Valletor.Drawing
 				double new_Width = _width - 2 * moveleft;
 				double new_Height = _height - 2 * moveup;
 
-				Pen myp = new Pen(Color.Black, 1);
-				double rowv = new_Height / _columns;
+				Pen gridPen = new Pen(Color.Black, 1);
 				double colv = new_Width / _rows;
 
 				//图形底部的坐标
@@ -168,25 +167,25 @@ namespace Valletor.Drawing
 					x2 = moveleft + new_Width;
 					y2 = y1;
 					//画标记水平线
-					g.DrawLine(myp, (float)x1, (float)y1, (float)x2, (float)y2);
+					g.DrawLine(gridPen, (float)x1, (float)y1, (float)x2, (float)y2);
 					//添加Y轴刻度
-					g.DrawString((_minValue + (_maxValue - _minValue) / 5 * i1).ToString(_yValueFormatter), _chartFont, c, (float)x1 - moveleft + 20, (float)y1);
+					g.DrawString((_minValue + (_maxValue - _minValue) / 5 * i1).ToString(_yValueFormatter), _chartFont, brush, (float)x1 - moveleft + 20, (float)y1);
 
 				}
 
 
 				//X轴坐标点 
 				int reduceFrequency = 2;//减低频率
-				double maxExcegen = _rows;//数据数量
+				double xDivisions = _rows;//数据数量
 				StringFormat stringFormatX = new StringFormat();
 				// With fewer than 20 px per row, the vertical lines are capped at one per 20 px
 				// and the labels show ranges, drawn vertically. For a width of 600 and 100 rows:
 				// new_Width 500, 25 lines, reduceFrequency 4.
 				if (colv < 20)
 				{
-					maxExcegen = (int)(new_Width / 20);
-					colv = new_Width / maxExcegen;
-					reduceFrequency = (int)(_rows / maxExcegen);
+					xDivisions = (int)(new_Width / 20);
+					colv = new_Width / xDivisions;
+					reduceFrequency = (int)(_rows / xDivisions);
 					stringFormatX.Alignment = StringAlignment.Near;
 					stringFormatX.LineAlignment = StringAlignment.Far; //垂直对齐方式
 					stringFormatX.FormatFlags = StringFormatFlags.DirectionVertical;//垂直方向显示字体坐标 
@@ -196,29 +195,29 @@ namespace Valletor.Drawing
 					stringFormatX.Alignment = StringAlignment.Center;
 				}
 
-				for (int j = 0; j <= maxExcegen; j++)
+				for (int j = 0; j <= xDivisions; j++)
 				{
 					x1 = moveleft + colv * j;
 					x2 = moveleft + colv * j;
 					//画垂直标记
-					g.DrawLine(myp, (float)x1, (float)firstY, (float)x2, (float)lastY);
-					RectangleF rectStanderd = new RectangleF((float)x1, (float)firstY + 2, (float)colv, 80);
-					if (j < maxExcegen)
+					g.DrawLine(gridPen, (float)x1, (float)firstY, (float)x2, (float)lastY);
+					RectangleF labelRect = new RectangleF((float)x1, (float)firstY + 2, (float)colv, 80);
+					if (j < xDivisions)
 					{
 						// In the plain case the labels count up from 2, because reduceFrequency
 						// starts at 2 and is incremented for each label.
-						if (_rows == maxExcegen)
+						if (_rows == xDivisions)
 						{
 							if (j <= _rows - 1)
-								g.DrawString((reduceFrequency++).ToString(), _chartFont, c, rectStanderd, stringFormatX);
+								g.DrawString((reduceFrequency++).ToString(), _chartFont, brush, labelRect, stringFormatX);
 
 						}
 						else
 						{
 							// Ranges for reduceFrequency 4: j = 0 gives "2 - 5", and j = 1 gives
 							// "6 - 9".
-							string oane = ($"{2 + reduceFrequency * j} - {1 + reduceFrequency * (j + 1)}");
-							g.DrawString(oane, _chartFont, c, rectStanderd, stringFormatX);
+							string rangeLabel = ($"{2 + reduceFrequency * j} - {1 + reduceFrequency * (j + 1)}");
+							g.DrawString(rangeLabel, _chartFont, brush, labelRect, stringFormatX);
 						}
 					}
 				}
@@ -227,8 +226,8 @@ namespace Valletor.Drawing
 				//画图
 
 
-				Pen pt = new Pen(Color.Black, 1);
-				pt.DashStyle = DashStyle.Dot;
+				Pen dotPen = new Pen(Color.Black, 1);
+				dotPen.DashStyle = DashStyle.Dot;
 
 				// The markers use their own scale, 50 px shorter than the gridlines, and shifted
 				// by MinValue through flot.
@@ -239,7 +238,7 @@ namespace Valletor.Drawing
 				mult = _maxValue / realy;
 				// Reset here because the label branch may have widened colv.
 				colv = new_Width / _rows;
-				c = new SolidBrush(Color.FromArgb(255, 167, 80, 23));
+				brush = new SolidBrush(Color.FromArgb(255, 167, 80, 23));
 				//每对象抽样数进行循环
 				for (int j = 0; j < _rows; j++)
 				{
@@ -247,8 +246,8 @@ namespace Valletor.Drawing
 						x1 = 0;
 						y1 = 0;
 						//抽样起点绝对位置
-						double passegestart = moveleft + colv * j;
-						double passegen = colv / _columns;
+						double rowStart = moveleft + colv * j;
+						double columnStep = colv / _columns;
 						//以抽样点为循环
 
 						for (int i1 = 0; i1 < _columns; i1++)
@@ -256,7 +255,7 @@ namespace Valletor.Drawing
 
 
 							// Shifts the 6 px marker left of its sample position.
-							x1 = passegestart + passegen * i1 - 4;
+							x1 = rowStart + columnStep * i1 - 4;
 							double y = _data[j][i1];
 
 							// Zero values are not drawn at all, so they get neither a marker nor a
@@ -270,7 +269,7 @@ namespace Valletor.Drawing
 								if (_rows <= 20)
 								{
 									//绘画bar
-									g.DrawLine(pt, (float)x1 + 2, (float)x2 + 1, (float)x1 + 2, (float)firstY);
+									g.DrawLine(dotPen, (float)x1 + 2, (float)x2 + 1, (float)x1 + 2, (float)firstY);
 								}
 
 
@@ -281,7 +280,7 @@ namespace Valletor.Drawing
 								}
 
 								//绘画点
-								g.FillEllipse(c, (float)x1, (float)x2, rectp.Width, rectp.Height);
+								g.FillEllipse(brush, (float)x1, (float)x2, markerRect.Width, markerRect.Height);
 							}
 						}
 					}
@@ -294,7 +293,7 @@ namespace Valletor.Drawing
 			}
 			// Reached only when the drawing succeeded; an exception inside the try goes on to the
 			// caller and ChartImage keeps what it held.
-			_chartImage = i;
+			_chartImage = image;
 		}
 
 	}
