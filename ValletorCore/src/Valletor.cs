@@ -1,6 +1,6 @@
 namespace Valletor.Core{
 using System;
-using CSMath = global::Valletor.Math;
+using ValletorMath = global::Valletor.Math;
 
 
 
@@ -353,7 +353,7 @@ public class Valletor : IValletor{
 			double[]x = new double[retta.Length];
 			double[]y = new double[retta.Length]; 
 			double[]sig = new double[retta.Length];
-			CSMath.RegPol regressione = new CSMath.RegPol();
+			ValletorMath.RegPol regressione = new ValletorMath.RegPol();
 
 			if (left){
 				for (int t = 0; t < retta.Length; t++){

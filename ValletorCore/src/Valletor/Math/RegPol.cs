@@ -359,20 +359,20 @@ namespace Valletor.Math
             {
                 if (v2 % 2 == 0)
                 {
-                    R390(f1, x, v1, v2, sumr, ref prf, prf1, sumk);
-                    sign = REnd(ref prf, prf);
+                    EvenV2Probability(f1, x, v1, v2, sumr, ref prf, prf1, sumk);
+                    sign = Grade(ref prf, prf);
                 }
                 else
                 {
-                    R400(f, f1, x, xt, v1, v2, ref pr, prf1, pz, sumk, pxf1);
-                    sign = REnd(ref prf, pr);
+                    OddV1V2Probability(f, f1, x, xt, v1, v2, ref pr, prf1, pz, sumk, pxf1);
+                    sign = Grade(ref prf, pr);
                 }
             }
             else
             {
                 if (v2 % 2 == 0 && v2 >= v1)
                 {
-                    R390(f1, x, v1, v2, sumr, ref prf, prf1, sumk);
+                    EvenV2Probability(f1, x, v1, v2, sumr, ref prf, prf1, sumk);
                 }
 
                 for (double r = 1; r <= (v1 / 2 - 1); r++)
@@ -383,7 +383,7 @@ namespace Valletor.Math
                 }
 
                 prf = System.Math.Pow(f1, v2 * .5) * prf1;
-                sign = REnd(ref prf, prf);
+                sign = Grade(ref prf, prf);
             }
         }
 
@@ -391,7 +391,7 @@ namespace Valletor.Math
         /// Stores p in prf and grades it: above 0.05 is "ns", below 0.01 is "++", and anything else
         /// is "+".
         /// </summary>
-        private string REnd(ref double prf, double p)
+        private string Grade(ref double prf, double p)
         {
             prf = p;
             if (p > 0.05)
@@ -403,7 +403,7 @@ namespace Valletor.Math
         }
 
 
-        private void R390(double x, double y, double v1, double v2, double va, ref double p, double pt, double pxf)
+        private void EvenV2Probability(double x, double y, double v1, double v2, double va, ref double p, double pt, double pxf)
         {
             for (int a = 1; a <= ((v2 / 2) - 1); a++)
             {
@@ -415,7 +415,7 @@ namespace Valletor.Math
             p = 1 - System.Math.Pow(y, v1 * 0.5) * pt;
         }
 
-        private void R400(double f, double x, double y, double xt, double v1, double v2, ref double p, double pt, double pz, double pxf, double vbb)
+        private void OddV1V2Probability(double f, double x, double y, double xt, double v1, double v2, ref double p, double pt, double pz, double pxf, double vbb)
         {
             xt = System.Math.Atan(System.Math.Sqrt(f * v1 / v2));
             x = System.Math.Sin(xt);
